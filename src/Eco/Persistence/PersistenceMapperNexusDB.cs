@@ -63,6 +63,7 @@ namespace Eco.Persistence
             aConfig.SetPMapper("System.Byte[]", typeof(ByteArrayAsNexusDBBlob));
             aConfig.SetPMapper("System.Int64", typeof(Int64AsBigInt));
             aConfig.SetPMapper("System.Single", typeof(SingleAsFloat));
+            aConfig.SetPMapper("System.Double", typeof(DoubleAsDouble));
             aConfig.SetPMapper("System.Decimal", typeof(DecimalAsDecimal));
             aConfig.SetPMapper("System.Guid", typeof(GuidAsGuid));
             // TimeSpanAsDateTime, GuidAsVarChar32 and BooleanAsYNChar are not part of this
