@@ -4,6 +4,7 @@
 namespace NexusDB.ADOProvider
 {
     using Microsoft.Data.Sqlite;
+    using System;
     using System.Data;
     using System.Text.RegularExpressions;
 
@@ -59,7 +60,7 @@ namespace NexusDB.ADOProvider
             {
                 command.CommandText = sql;
                 string restriction = (restrictionValues != null) && (restrictionValues.Length > 2) ? restrictionValues[2] : null;
-                command.Parameters.AddWithValue("@restriction", (object)restriction ?? System.DBNull.Value);
+                command.Parameters.AddWithValue("@restriction", (object)restriction ?? DBNull.Value);
                 DataTable table = new DataTable(collectionName);
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
