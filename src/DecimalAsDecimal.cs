@@ -6,7 +6,7 @@ namespace Eco.Persistence.Nexus
     using System.Globalization;
 
     /// <summary>
-    /// Maps decimal to DECIMAL with a precision capped at 38 (0x26).
+    /// Maps decimal to DECIMAL with a precision capped at 38.
     /// </summary>
     public sealed class DecimalAsDecimal : AbstractNumericSingleColumnAttribute, ISingleColumnAttributemapping, IDefaultReverseMapping, INumericAttributeMapping
     {
@@ -14,14 +14,14 @@ namespace Eco.Persistence.Nexus
         {
             // The single-length form always uses scale 2, and its format has no culture given; for
             // example, length 50 gives DECIMAL(38,2).
-            return string.Format("DECIMAL({0:d},2)", Math.Min(length, 0x26));
+            return string.Format("DECIMAL({0:d},2)", Math.Min(length, 38));
         }
 
         public string ColumnType(int precision, int scale)
         {
             // Only precision is capped; scale is passed as given, so a scale above the capped
             // precision reaches the database unchanged.
-            return string.Format(CultureInfo.InvariantCulture, "DECIMAL({0:d},{1})", new object[] { Math.Min(precision, 0x26), scale });
+            return string.Format(CultureInfo.InvariantCulture, "DECIMAL({0:d},{1})", Math.Min(precision, 38), scale);
         }
 
         public void ValueToParameter(object value, IDataParameter parameter)

@@ -48,9 +48,9 @@ namespace Eco.Persistence
         public static void InitializeSqlDatabaseConfig(SqlDatabaseConfig aConfig)
         {
             DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.NexusDB, aConfig);
-            // Identifiers and index names may be up to 128 characters (0x80) long.
-            aConfig.MaxDbIdentifierLength = 0x80;
-            aConfig.MaxIndexNameLength = 0x80;
+            // Identifiers and index names may be up to 128 characters long.
+            aConfig.MaxDbIdentifierLength = 128;
+            aConfig.MaxIndexNameLength = 128;
             aConfig.LengthFunctionName = "CHAR_LENGTH";
             // Metadata changes have to run outside a transaction.
             aConfig.AllowMetadataChangesInTransaction = false;
