@@ -27,20 +27,20 @@ namespace Eco.Persistence.Nexus
             // A length of zero or less gives VARCHAR with no size.
             if (length > 0)
             {
-                return string.Format(CultureInfo.InvariantCulture, "VARCHAR({0:d})", new object[] { length });
+                return string.Format(CultureInfo.InvariantCulture, "VARCHAR({0:d})", length);
             }
             return "VARCHAR";
         }
 
         public void ValueToParameter(object value, IDataParameter parameter)
         {
-            if (!(parameter != null))
+            if (parameter == null)
             {
                 throw new ArgumentNullException("parameter");
             }
             base.EnsureType(value, typeof(string));
             parameter.DbType = DbType.String;
-            if (!(value != null))
+            if (value == null)
             {
                 parameter.Value = DBNull.Value;
             }
