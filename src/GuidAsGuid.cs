@@ -49,8 +49,7 @@ namespace Eco.Persistence.Nexus
             else
             {
                 // Unboxing checks that the value really is a Guid before it is assigned.
-                Guid guid = (Guid)value;
-                parameter.Value = guid;
+                parameter.Value = (Guid)value;
             }
         }
 

@@ -1,14 +1,16 @@
 namespace Eco.Persistence.Nexus
 {
+    using Eco.Persistence.Configuration;
+    using Eco.Persistence.Connection;
     using NexusDB.ADOProvider;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Data.Common;
 
-    public sealed class NxIDatabaseImpl : Eco.Persistence.Connection.Ado2IDatabaseImpl
+    public sealed class NxIDatabaseImpl : Ado2IDatabaseImpl
     {
-        public NxIDatabaseImpl(DbConnection connection, Eco.Persistence.Configuration.SqlDatabaseConfig config) : base(connection, config)
+        public NxIDatabaseImpl(DbConnection connection, SqlDatabaseConfig config) : base(connection, config)
         {
         }
 
@@ -20,12 +22,12 @@ namespace Eco.Persistence.Nexus
             // per index.
             foreach (DataRow row in base.Connection.GetSchema("INDEXCOLUMNS", new string[] { null, null, tableName }).Rows)
             {
-                DataRow row2 = table.NewRow();
+                DataRow indexRow = table.NewRow();
                 // A multi-column index yields several rows sharing the same IndexName, one per
                 // column.
-                row2["ColumnName"] = row["COLUMN_NAME"];
-                row2["IndexName"] = row["CONSTRAINT_NAME"];
-                table.Rows.Add(row2);
+                indexRow["ColumnName"] = row["COLUMN_NAME"];
+                indexRow["IndexName"] = row["CONSTRAINT_NAME"];
+                table.Rows.Add(indexRow);
             }
             return table;
         }
@@ -36,12 +38,12 @@ namespace Eco.Persistence.Nexus
         /// </summary>
         private string GetString(DataRow dr, string key)
         {
-            object obj2 = dr[key];
-            if (obj2 == DBNull.Value)
+            object value = dr[key];
+            if (value == DBNull.Value)
             {
                 return "";
             }
-            return obj2.ToString();
+            return value.ToString();
         }
 
         public override IList<string> AllTableNames(string pattern)
@@ -57,12 +59,12 @@ namespace Eco.Persistence.Nexus
             }
             foreach (DataRow row in base.Connection.GetSchema("TABLES", restrictions).Rows)
             {
-                string item = this.GetString(row, "TABLE_NAME");
+                string tableName = this.GetString(row, "TABLE_NAME");
                 // System tables are left out; rows whose TABLE_TYPE is null read as "" and are
                 // kept.
                 if (this.GetString(row, "TABLE_TYPE") != "SYSTEM_TABLE")
                 {
-                    list.Add(item);
+                    list.Add(tableName);
                 }
             }
             return list;
@@ -73,7 +75,7 @@ namespace Eco.Persistence.Nexus
             // Unused variables are removed first so that the question-mark conversion only sees
             // parameters the text actually refers to.
             this.RemoveUnusedVariables(commandText, parameters);
-            return Eco.Persistence.Connection.AbstractIDatabaseImpl.ConvertParametersToQuestionMarks(commandText, parameters);
+            return AbstractIDatabaseImpl.ConvertParametersToQuestionMarks(commandText, parameters);
         }
 
         public override bool AlwaysReadInTransactions
